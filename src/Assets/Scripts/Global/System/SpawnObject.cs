@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Scrpts
+{
+    [System.Serializable]
+    public class SpawnObject
+    {
+        public GameObject Prefab;
+    }
+}

@@ -1,0 +1,14 @@
+namespace Scrpts.Game_Level
+{
+    public enum ObjectType
+    {
+        Laser,
+        Mirror,
+        None
+    }
+
+    public enum MirrorType
+    {
+        Base
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Scrpts.UI
+{
+    public class LaserColorUtility
+    {
+    }
+}

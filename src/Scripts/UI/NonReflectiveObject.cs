@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Scrpts.UI
+{
+    public class NonReflectiveObject : MonoBehaviour
+    {
+       
+    }
+}
