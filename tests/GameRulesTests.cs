@@ -13,19 +13,19 @@ namespace Scrpts.Tests
     public class GameRulesTests : Play
     {
         [Fact]
-        public async Task SaveData_ThenReadData_GivesBackThePiecesOfALevel()
+        public async Task SaveData_ThenReadData_GivesBackThePiecesOfTheLastLevel()
         {
             GameLevelData[] levels = GameLevelHandler.ReadData();
-            Place(levels[0], true, 7, 4, ObjectType.Laser, false, 90);
-            Place(levels[0], false, 2, 1, ObjectType.Mirror, true, 45);
+            Place(levels[23], true, 7, 4, ObjectType.Laser, false, 90);
+            Place(levels[23], false, 2, 1, ObjectType.Mirror, true, 45);
             levels.SaveData();
 
             foreach (GameLevelData[] read in new[] { GameLevelHandler.ReadData(), await GameLevelHandler.ReadDataAsync() })
             {
-                CellData laser = read[0].gridData.Rows[4].Cells[7];
+                CellData laser = read[23].gridData.Rows[4].Cells[7];
                 Assert.Equal((ObjectType.Laser, false), (laser.ObjectType, laser.Editable));
                 Assert.Equal((new Vector2Int(7, 4), 90f, Color.green), (laser.LaserObject.Position, laser.LaserObject.Rotation.z, laser.LaserObject.LaserColor));
-                CellData mirror = read[0].inventoryData.Rows[1].Cells[2];
+                CellData mirror = read[23].inventoryData.Rows[1].Cells[2];
                 Assert.Equal((ObjectType.Mirror, true, new Vector2Int(2, 1), 45f), (mirror.ObjectType, mirror.Editable, mirror.MirrorObject.Position, mirror.MirrorObject.Rotation.z));
             }
         }

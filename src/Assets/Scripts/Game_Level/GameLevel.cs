@@ -497,7 +497,7 @@ namespace Scrpts.Game_Level
                 return;
             }
 
-            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(GameGridPath)).GetFiles().Length / 2;
+            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(GameGridPath)).GetFiles().Length;
 
             if (filesCount <= 0)
             {
@@ -539,7 +539,7 @@ namespace Scrpts.Game_Level
                 return data;
             }
 
-            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(GameGridPath)).GetFiles().Length / 2;
+            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(GameGridPath)).GetFiles().Length;
 
             if (filesCount <= 0)
             {
@@ -582,7 +582,7 @@ namespace Scrpts.Game_Level
                 return;
             }
 
-            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(InventoryGridPath)).GetFiles().Length / 2;
+            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(InventoryGridPath)).GetFiles().Length;
 
             if (filesCount <= 0)
             {
@@ -624,7 +624,7 @@ namespace Scrpts.Game_Level
                 return data;
             }
 
-            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(InventoryGridPath)).GetFiles().Length / 2;
+            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(InventoryGridPath)).GetFiles().Length;
 
             if (filesCount <= 0)
             {
