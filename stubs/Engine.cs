@@ -235,6 +235,7 @@ namespace UnityEngine
             }
             pending.Clear();
             routines.Clear();
+            frame = fixedSteps = 0;
         }
     }
 

@@ -111,7 +111,7 @@ namespace Scrpts.UI
         {
             Ray ray = new Ray(_startPos, direction);
 
-            Vector2 hitPos = ray.GetPoint(laserDistance);
+            Vector2 hitPos = ray.GetPoint(_laserDistance);
 
             RaycastHit2D[] hits = new RaycastHit2D[100];
             int hitCount = Physics2D.RaycastNonAlloc(ray.origin, ray.direction, hits, _laserDistance);
