@@ -49,6 +49,7 @@ namespace Scrpts.Tests
             Save(levels =>
             {
                 Place(levels[0], true, 1, 1, ObjectType.Laser, false);
+                Place(levels[0], true, 0, 0, ObjectType.Laser, true);
                 Place(levels[0], false, 0, 0, ObjectType.Mirror, true);
             });
             SceneManager.LoadScene(1);
@@ -62,8 +63,16 @@ namespace Scrpts.Tests
             Assert.DoesNotContain("cell GridRows/2/2", screen);
 
             screen = Run("drag GridRows/4/4 ShopRows/0/0", "frames 2", "show");
-            Assert.DoesNotContain("cell GridRows/4/4", screen);
-            Assert.Equal(4, screen.Split('\n').Count(line => line.StartsWith("cell ")));
+            Assert.Contains("cell GridRows/4/4 Laser 0 True", screen);
+            Assert.Equal(ObjectType.Laser, Object.FindObjectsOfType<GameLevel>().Single().GameLevelDatas[0].gridData.Rows[4].Cells[4].ObjectType);
+
+            Object.Destroy(Commands.Find("ShopRows/0/1").GetChild(0).gameObject);
+            screen = Run("frames 1", "drag GridRows/4/4 ShopRows/0/1", "frames 2", "show");
+            Assert.Contains("cell GridRows/4/4 Laser 0 True", screen);
+
+            screen = Run("drag GridRows/4/4 GridRows/0/0", "frames 2", "show");
+            Assert.Single(screen.Split('\n'), line => line.StartsWith("cell GridRows/0/0 "));
+            Assert.Equal(5, screen.Split('\n').Count(line => line.StartsWith("cell ")));
 
             screen = Run("load 2", "frames 10", "drag SpawnerRows/0/0 GridRows/5/5", "drag GridRows/3/3 SpawnerRows/0/0", "frames 2", "show");
             Assert.Contains("cell GridRows/5/5 Laser 0 False", screen);

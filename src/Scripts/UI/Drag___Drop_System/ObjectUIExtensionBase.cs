@@ -63,7 +63,7 @@ namespace Scrpts.UI.Drag___Drop_System
             List<PanelUIExtension> minDistancePanelsUI = new List<PanelUIExtension>();
             foreach (var panelUI in panelsUI)
             {
-                if (Vector2.Distance(rectPosition, panelUI.transform.position) < distance)
+                if (Vector2.Distance(rectPosition, panelUI.transform.position) < distance && panelUI.transform.childCount == 0)
                 {
                     minDistancePanelsUI.Add(panelUI);
                 }
@@ -77,12 +77,12 @@ namespace Scrpts.UI.Drag___Drop_System
                         correctPanel = panelUI;
                 }
                 TargetPanel = correctPanel.transform;
-                ActuallyRowType = correctPanel.CanDropObject(type) == false ? PanelUIExtension.Type.None : correctPanel.GetType();
+                ActuallyRowType = correctPanel.CanDropObject(type) == false ? lastParent.GetComponent<PanelUIExtension>().GetType() : correctPanel.GetType();
             }
             else
             {
                 TargetPanel = null;
-                ActuallyRowType = PanelUIExtension.Type.None;
+                ActuallyRowType = lastParent.GetComponent<PanelUIExtension>().GetType();
             }
         }
         public virtual void OnPointerUp(PointerEventData eventData = null)
@@ -95,7 +95,10 @@ namespace Scrpts.UI.Drag___Drop_System
                 {
                     target = lastParent;
                 }
-                type = targetPanel.GetType();
+                else
+                {
+                    type = targetPanel.GetType();
+                }
             }
             if (target == lastParent && type == PanelUIExtension.Type.Shop)
             {
