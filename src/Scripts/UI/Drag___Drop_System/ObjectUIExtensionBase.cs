@@ -73,7 +73,7 @@ namespace Scrpts.UI.Drag___Drop_System
                 PanelUIExtension correctPanel = minDistancePanelsUI[0];
                 foreach (var panelUI in minDistancePanelsUI)
                 {
-                    if(Vector2.Distance(rectPosition, panelUI.transform.position) < Vector2.Distance(rectPosition, correctPanel.transform.position) && panelUI.transform.childCount == 0)
+                    if(Vector2.Distance(rectPosition, panelUI.transform.position) < Vector2.Distance(rectPosition, correctPanel.transform.position))
                         correctPanel = panelUI;
                 }
                 TargetPanel = correctPanel.transform;
