@@ -108,8 +108,6 @@ namespace Scrpts.Game_Level
         private void UpdateGrid()
         {
             Debug.Log("UpdateGrid");
-            List<LaserRenderer> renderers = new();
-            List<MirrorRenderer> mRenderers = new();
             GameGridData grid = GameLevelDatas[GameLevelIndex].gridData;
 
             for (int i = 0; i < grid.Rows.Length; i++)
@@ -186,8 +184,6 @@ namespace Scrpts.Game_Level
         
         private void UpdateInventory()
         {
-            List<LaserRenderer> renderers = new();
-            List<MirrorRenderer> mRenderers = new();
             GameInventoryData inventory = GameLevelDatas[GameLevelIndex].inventoryData;
 
             for (int i = 0; i < inventory.Rows.Length; i++)
@@ -279,14 +275,13 @@ namespace Scrpts.Game_Level
             var cell = GameLevelDatas[GameLevelIndex].gridData.Rows[Position.y].Cells[Position.x];
             cell.ObjectType = ObjectType.Laser;
             cell.Editable = Editable;
-            var temp = new LaserData()
+            cell.LaserObject = new LaserData()
             {
                 Position = Position,
                 WorldPosition = WorldPosition,
                 Rotation = Rotation,
                 LaserColor = LaserColor
             };
-            cell.LaserObject = temp;
         }
 
         private void UpdateLaserDataInventory(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, Color LaserColor, bool Editable)
@@ -295,14 +290,13 @@ namespace Scrpts.Game_Level
             var cell = GameLevelDatas[GameLevelIndex].inventoryData.Rows[Position.y].Cells[Position.x];
             cell.ObjectType = ObjectType.Laser;
             cell.Editable = Editable;
-            var temp = new LaserData()
+            cell.LaserObject = new LaserData()
             {
                 Position = Position,
                 WorldPosition = WorldPosition,
                 Rotation = Rotation,
                 LaserColor = LaserColor
             };
-            cell.LaserObject = temp;
         }
 
         private void UpdateMirrorData(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, MirrorType MirrorType, bool Editable, bool IsOnGrd, bool IsOnInventory)
@@ -325,14 +319,13 @@ namespace Scrpts.Game_Level
             var cell = GameLevelDatas[GameLevelIndex].gridData.Rows[Position.y].Cells[Position.x];
             cell.ObjectType = ObjectType.Mirror;
             cell.Editable = Editable;
-            var temp = new MirrorData()
+            cell.MirrorObject = new MirrorData()
             {
                 Position = Position,
                 WorldPosition = WorldPosition,
                 Rotation = Rotation,
                 MirrorType = MirrorType
             };
-            cell.MirrorObject = temp;
         }
 
         private void UpdateMirrorDataInventory(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, MirrorType MirrorType, bool Editable)
@@ -340,14 +333,13 @@ namespace Scrpts.Game_Level
             var cell = GameLevelDatas[GameLevelIndex].inventoryData.Rows[Position.y].Cells[Position.x];
             cell.ObjectType = ObjectType.Mirror;
             cell.Editable = Editable;
-            var temp = new MirrorData()
+            cell.MirrorObject = new MirrorData()
             {
                 Position = Position,
                 WorldPosition = WorldPosition,
                 Rotation = Rotation,
                 MirrorType = MirrorType
             };
-            cell.MirrorObject = temp;
         }
 
         #endregion
@@ -522,8 +514,7 @@ namespace Scrpts.Game_Level
                     
                 
                 string json = System.IO.File.ReadAllText(path);
-                var temp = JsonUtility.FromJson<GameGridData>(json);
-                data[i].gridData = temp;
+                data[i].gridData = JsonUtility.FromJson<GameGridData>(json);
             }
 
         }
@@ -563,8 +554,7 @@ namespace Scrpts.Game_Level
                 }
                 
                 string json = await System.IO.File.ReadAllTextAsync(path);
-                var temp = JsonUtility.FromJson<GameGridData>(json);
-                data[i].gridData = temp;
+                data[i].gridData = JsonUtility.FromJson<GameGridData>(json);
             }
 
             return data;
@@ -607,8 +597,7 @@ namespace Scrpts.Game_Level
                     
                 
                 string json = System.IO.File.ReadAllText(path);
-                var temp = JsonUtility.FromJson<GameInventoryData>(json);
-                data[i].inventoryData = temp;
+                data[i].inventoryData = JsonUtility.FromJson<GameInventoryData>(json);
             }
 
         }
@@ -648,8 +637,7 @@ namespace Scrpts.Game_Level
                 }
                 
                 string json = await System.IO.File.ReadAllTextAsync(path);
-                var temp = JsonUtility.FromJson<GameInventoryData>(json);
-                data[i].inventoryData = temp;
+                data[i].inventoryData = JsonUtility.FromJson<GameInventoryData>(json);
             }
 
             return data;

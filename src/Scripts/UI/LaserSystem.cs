@@ -280,9 +280,6 @@ namespace Scrpts.UI
 
             PolygonCollider2D polygonCollider2D = newSegmentObj.AddComponent<PolygonCollider2D>();
 
-            float width = lineRenderer.startWidth / 2;
-            int IsVerticalOrHorizontal = Mathf.Abs(Vector2.Dot(Vector2.up, (endPos - startPos).normalized)) > Mathf.Abs(Vector2.Dot(Vector2.right, (endPos - startPos).normalized)) ? 0 : 1;
-
             Vector2 v1 = mesh.vertices[mesh.vertexCount - 4];
             Vector2 v2 = mesh.vertices[mesh.vertexCount - 3];
             Vector2 v3 = mesh.vertices[mesh.vertexCount - 1];
@@ -332,9 +329,7 @@ namespace Scrpts.UI
             if (!IsOnGrid && !IsOnInventory)
                 return;
 
-            Transform main = transform.parent.parent;
-            Vector2Int GridPosition = LastPosition;
-            RemoveData?.Invoke(GridPosition, IsOnGrid, IsOnInventory);
+            RemoveData?.Invoke(LastPosition, IsOnGrid, IsOnInventory);
         }
     }   
 }

@@ -75,10 +75,9 @@ namespace Scrpts.UI
             Vector2Int GridPosition = new Vector2Int(supperParent.GetSiblingIndex(), supperParent.parent.GetSiblingIndex());
             Vector3 position = main.position;
             Vector3 direction = main.rotation.eulerAngles;
-            MirrorType type = MirrorType;
 
             bool isEditable = transform.parent.GetComponent<ObjectUIExtension>().EditableObject;
-            SaveData?.Invoke(GridPosition, position, direction, type, isEditable, IsOnGrid, IsOnInventory);
+            SaveData?.Invoke(GridPosition, position, direction, MirrorType, isEditable, IsOnGrid, IsOnInventory);
 
             LastPosition = GridPosition;
         }
@@ -87,8 +86,7 @@ namespace Scrpts.UI
             if (!IsOnGrid && !IsOnInventory)
                 return;
 
-            Vector2Int GridPosition = LastPosition;
-            RemoveData?.Invoke(GridPosition, IsOnGrid, IsOnInventory);
+            RemoveData?.Invoke(LastPosition, IsOnGrid, IsOnInventory);
         }
     }
 }

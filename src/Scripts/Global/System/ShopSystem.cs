@@ -27,8 +27,7 @@ namespace Scrpts
             {
                 if (panels.Length >= ObjectsToSpawn.Length && i < gridControler.GridSize.x * gridControler.GridSize.y)
                 {
-                    GameObject newObject = Instantiate(ObjectsToSpawn[i].Prefab, panels[i].transform);
-                    ObjectUIExtension newObjectUIExtension = newObject.GetComponent<ObjectUIExtension>();
+                    Instantiate(ObjectsToSpawn[i].Prefab, panels[i].transform);
                 }
             }
         }

@@ -46,8 +46,7 @@ namespace Scrpts.UI.Drag___Drop_System
         }
         protected Vector2 GetActuallyPosition()
         {
-            Vector2 direction = lastCachedPosition;
-            return Camera.main.ScreenToWorldPoint(direction);
+            return Camera.main.ScreenToWorldPoint(lastCachedPosition);
         }
     }
 }
