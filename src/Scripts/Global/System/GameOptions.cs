@@ -38,7 +38,7 @@ namespace Scrpts
 
         private void UpdateRotationText()
         {
-            if ((RotationButton == null) == true)
+            if (RotationButton == null)
             {
                 return;
             }
@@ -50,7 +50,7 @@ namespace Scrpts
 
         public void ChangeObjectRotation(int direction)
         {
-            if ((lastObjectSelected == null) == true)
+            if (lastObjectSelected == null)
             {
                 return;
             }

@@ -32,11 +32,11 @@ namespace Scrpts
                 int levelIndex = index * cellCount + i;
 
 
-                if(newCell.TryGetComponent(out LevelButtonRenderer levelButtonRenderer) == true)
+                if(newCell.TryGetComponent(out LevelButtonRenderer levelButtonRenderer))
                 {
                     levelButtonRenderer.Init(levelIndex);
                 }
-                if (newCell.TryGetComponent(out LevelButtonSystem levelButtonSystem) == true)
+                if (newCell.TryGetComponent(out LevelButtonSystem levelButtonSystem))
                 {
                     levelButtonSystem.Init(levelIndex);
                 }

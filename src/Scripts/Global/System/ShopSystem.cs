@@ -37,7 +37,7 @@ namespace Scrpts
             List<PanelUIExtension> panels = new List<PanelUIExtension>();
             foreach (var item in childs)
             {
-                if (item.TryGetComponent(out PanelUIExtension panel) == true)
+                if (item.TryGetComponent(out PanelUIExtension panel))
                 {
                     panels.Add(panel);
                 }
