@@ -294,9 +294,9 @@ namespace Scrpts.UI
         }
         private void DropDownHandler()
         {
-            StartCoroutine(OnDropDownMirrorDelayed());
+            StartCoroutine(OnDropDownLaserDelayed());
         }
-        private IEnumerator OnDropDownMirrorDelayed()
+        private IEnumerator OnDropDownLaserDelayed()
         {
             yield return new WaitForEndOfFrame();
             yield return new WaitForFixedUpdate();
@@ -312,15 +312,15 @@ namespace Scrpts.UI
                 return;
 
             Transform main = transform.parent;
-            Transform supperParent = main.parent;
+            Transform cell = main.parent;
 
-            Vector2Int GridPosition = new Vector2Int(supperParent.GetSiblingIndex(), supperParent.parent.GetSiblingIndex());
+            Vector2Int GridPosition = new Vector2Int(cell.GetSiblingIndex(), cell.parent.GetSiblingIndex());
             Vector3 position = main.position;
-            Vector3 direction = main.rotation.eulerAngles;
+            Vector3 rotation = main.rotation.eulerAngles;
             Color color = lineRenderer.material.color;
 
             bool isEditable = transform.parent.GetComponent<ObjectUIExtension>().EditableObject;
-            SaveData?.Invoke(GridPosition, position, direction, color, isEditable, IsOnGrid, IsOnInventory);
+            SaveData?.Invoke(GridPosition, position, rotation, color, isEditable, IsOnGrid, IsOnInventory);
 
             LastPosition = GridPosition;
         }

@@ -70,14 +70,14 @@ namespace Scrpts.UI
                 return;
 
             Transform main = transform.parent;
-            Transform supperParent = main.parent;
+            Transform cell = main.parent;
 
-            Vector2Int GridPosition = new Vector2Int(supperParent.GetSiblingIndex(), supperParent.parent.GetSiblingIndex());
+            Vector2Int GridPosition = new Vector2Int(cell.GetSiblingIndex(), cell.parent.GetSiblingIndex());
             Vector3 position = main.position;
-            Vector3 direction = main.rotation.eulerAngles;
+            Vector3 rotation = main.rotation.eulerAngles;
 
             bool isEditable = transform.parent.GetComponent<ObjectUIExtension>().EditableObject;
-            SaveData?.Invoke(GridPosition, position, direction, MirrorType, isEditable, IsOnGrid, IsOnInventory);
+            SaveData?.Invoke(GridPosition, position, rotation, MirrorType, isEditable, IsOnGrid, IsOnInventory);
 
             LastPosition = GridPosition;
         }
