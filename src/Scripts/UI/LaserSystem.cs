@@ -172,9 +172,9 @@ namespace Scrpts.UI
             {
                 OnHitMirror(mirrorSystem);
                 Vector2 newStartPos = savedPoints[savedPoints.Count - 1];
-                Vector2 newIndirectedPos = savedPoints[savedPoints.Count - 2];
+                Vector2 previousPos = savedPoints[savedPoints.Count - 2];
 
-                float RemainingLaseDistance = _laserDistance - Vector2.Distance(newIndirectedPos, newStartPos);
+                float RemainingLaseDistance = _laserDistance - Vector2.Distance(previousPos, newStartPos);
 
                 StartCoroutine(UpdateLaserReflection(RemainingLaseDistance, hit));
             }
@@ -182,9 +182,9 @@ namespace Scrpts.UI
         private IEnumerator UpdateLaserReflection(float remainingLaseDistance, RaycastHit2D hit)
         {
             Vector2 newStartPos = savedPoints[savedPoints.Count - 1];
-            Vector2 newIndirectedPos = savedPoints[savedPoints.Count - 2];
+            Vector2 previousPos = savedPoints[savedPoints.Count - 2];
 
-            Vector2 reflectDir = Vector2.Reflect(newStartPos - newIndirectedPos, hit.normal);
+            Vector2 reflectDir = Vector2.Reflect(newStartPos - previousPos, hit.normal);
 
             OnUpdateLaser(newStartPos, reflectDir, remainingLaseDistance);
 
