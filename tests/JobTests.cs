@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Scrpts.Example;
 using Scrpts.Game_Level;
+using Scrpts.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -41,6 +42,10 @@ namespace Scrpts.Tests
             Assert.Contains("level 3\n", screen);
             Assert.Contains("cell GridRows/4/3 Laser 0 True", screen);
             Assert.Contains("cell InventoryRows/0/0 Mirror 0 True", screen);
+
+            SceneManager.LoadScene(1);
+            Run("frames 10");
+            Assert.Equal(24, LevelButtonSystem.OnInitRenderer.GetInvocationList().Length);
         }
 
         [Fact]

@@ -32,6 +32,7 @@ namespace Scrpts.UI
         {
             SelectButton -= Select;
             OnSelectButton -= UpdateButton;
+            LevelButtonSystem.OnInitRenderer -= RegisterSystem;
         }
         private void RegisterSystem(int index, LevelButtonSystem newSystem)
         {
